@@ -1,0 +1,23 @@
+using System;
+using System.ComponentModel;
+using Evdavex.Helpers;
+
+namespace Evdavex.Service
+{
+  public class DbugioApiProxyVersion : BaseApi
+  {
+    public DbugioApiProxyVersion()
+      : base("https://dl.proxyconsole.example/win/")
+    {
+    }
+
+    public void GetProxyVersion(Action<ProxyApiVersionModel> callback)
+    {
+      // The blocking Get runs on a worker thread so the UI stays responsive. The result is
+      // delivered only through the callback.
+      var bw = new BackgroundWorker();
+      bw.DoWork += (sender, args) => Get("proxyVersions.json", "", callback);
+      bw.RunWorkerAsync();
+    }
+  }
+}

@@ -1,0 +1,12 @@
+namespace Evdavex.Service
+{
+  public class Os32
+  {
+    /// <summary>
+    /// The lowercase names match the JSON keys in proxyVersions.json.
+    /// </summary>
+    public string version { get; set; }
+
+    public string url { get; set; }
+  }
+}
