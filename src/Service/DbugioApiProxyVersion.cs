@@ -7,7 +7,7 @@ namespace Evdavex.Service
   public class DbugioApiProxyVersion : BaseApi
   {
     public DbugioApiProxyVersion()
-      : base("https://dl.proxyconsole.example/win/")
+      : base(Properties.Settings.Default.DownloadUrl)
     {
     }
 
