@@ -51,6 +51,7 @@ namespace Evdavex.Views
             // and its selected project.
             AppFacade.HomeWindow = this;
             EvdavexProcess = new DbugioProcess();
+            EvdavexProcess.Update(ViewModel);
             BindDataContext();
         }
 
@@ -121,9 +122,8 @@ namespace Evdavex.Views
                 LstProjects.ItemsSource = ViewModel.ProjectsCollection;
                 if (!string.IsNullOrEmpty(sel))
                 {
-                    // First throws if the previously selected project is no longer returned by the
-                    // service.
-                    ViewModel.SelectedProject = ViewModel.ProjectsCollection.First(f => f.Value == sel);
+                    // A project removed online leaves the empty item, so no project is selected.
+                    ViewModel.SelectedProject = ViewModel.ProjectsCollection.FirstOrDefault(f => f.Value == sel) ?? new SelectListItem();
                 }
                 BindDataContext();
                 // A start or stop asked for from the tray runs only after the projects have
@@ -153,8 +153,7 @@ namespace Evdavex.Views
         /// <param name="e"></param>
         private void ProjectSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // Items are matched by Text, so two projects with the same name resolve to the first
-            // one.
+            // Items are matched by Value, the project id, since two projects may share a name.
             var item = ((ListBox)sender).SelectedValue as SelectListItem;
             if (item == null) return;
             if (!ViewModel.ProjectsCollection.Any())
@@ -163,7 +162,7 @@ namespace Evdavex.Views
             {
                 selectlist.Selected = false;
             }
-            ViewModel.SelectedProject = ViewModel.ProjectsCollection.First(f => f.Text.Equals(item.Text));
+            ViewModel.SelectedProject = ViewModel.ProjectsCollection.First(f => f.Value == item.Value);
         }
 
         /// <summary>
