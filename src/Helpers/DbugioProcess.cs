@@ -80,6 +80,12 @@ namespace Evdavex.Helpers
                 }
                 catch (Exception exception)
                 {
+                    // A failed download must not leave the start refused as "updating".
+                    if (viewModel.Downloading)
+                    {
+                        viewModel.Downloading = false;
+                        AppFacade.DebugState = EvdavexState.Stopped;
+                    }
                     done.SetException(exception);
                 }
             });

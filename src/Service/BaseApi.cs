@@ -43,7 +43,8 @@ namespace Evdavex.Service
             JsonConvert.SerializeObject(objectGet), Encoding.UTF8, "application/json");
           await httpClient.GetAsync(resourceUri, cancellationToken).ContinueWith(responseTask =>
           {
-            var response = responseTask.Result.Content.ReadAsStringAsync().Result;
+            // A failed status throws here, so its body is never taken for a result.
+            var response = responseTask.Result.EnsureSuccessStatusCode().Content.ReadAsStringAsync().Result;
             result = JsonConvert.DeserializeObject<T>(response);
             // The callback runs on the thread-pool continuation, not the UI thread, and runs even
             // if deserializing returned null.
@@ -75,7 +76,7 @@ namespace Evdavex.Service
             JsonConvert.SerializeObject(objectToPost), Encoding.UTF8, "application/json");
           await httpClient.SendAsync(request, cancellationToken).ContinueWith(responseTask =>
           {
-            var response = responseTask.Result.Content.ReadAsStringAsync().Result;
+            var response = responseTask.Result.EnsureSuccessStatusCode().Content.ReadAsStringAsync().Result;
             result = JsonConvert.DeserializeObject<T>(response);
             callback(result);
           }, cancellationToken);

@@ -86,6 +86,28 @@ namespace Evdavex.Tests
         }
 
         [Fact]
+        public async Task ProjectsFromAFailedStatusGiveAnError()
+        {
+            Properties.Settings.Default.ApiUrl += "missing/";
+
+            var result = await GetProjects();
+
+            Assert.False(result.Success());
+            Assert.Contains("404", result.Error.Message);
+        }
+
+        [Fact]
+        public async Task UpdateEndsWithTheErrorWhenTheServerIsDown()
+        {
+            _server.Dispose();
+
+            var update = new DbugioProcess().Update(new HomeViewModel());
+            await Task.WhenAny(update, Task.Delay(TimeSpan.FromSeconds(10)));
+
+            Assert.True(update.IsFaulted);
+        }
+
+        [Fact]
         public async Task UpdateDownloadsTheServedProxyOncePerVersion()
         {
             var proxyPath = Path.Combine(AppContext.BaseDirectory, "evdavexProxy.exe");
