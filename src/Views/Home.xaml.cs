@@ -102,7 +102,6 @@ namespace Evdavex.Views
                 Dispatcher.BeginInvoke(new Action(() =>
                 {
                     ErrorMessage.Text = $"{resultApi.Error.Key}-{resultApi.Error.Message}";
-                    Tray.DisplayMessage(ErrorMessage.Text);
                 }));
             }
             Dispatcher.BeginInvoke(new Action(() =>
@@ -204,9 +203,8 @@ namespace Evdavex.Views
             {
                 Xceed.Wpf.Toolkit.MessageBox.Show("We are updating evdavexProxy wait a moment please.", "Evdavex",
                   MessageBoxButton.OK, MessageBoxImage.Information);
-                // Reverts the toggle the click already applied, so the button matches the real
-                // state.
-                SessionButton.IsChecked = !SessionButton.IsChecked;
+                // Sets the toggle back to the real state, whether a click or the tray asked.
+                SessionButton.IsChecked = AppFacade.DebugState == EvdavexState.Running;
                 return false;
             }
             if (!string.IsNullOrEmpty(ViewModel.SelectedProject?.Value)) return true;
@@ -214,9 +212,9 @@ namespace Evdavex.Views
             {
                 Xceed.Wpf.Toolkit.MessageBox.Show("Choose one project to start/stop a evdavex session.", "Evdavex",
                     MessageBoxButton.OK, MessageBoxImage.Exclamation);
-                // The toggle is reverted after the message box closes because this runs through
-                // the Dispatcher.
-                SessionButton.IsChecked = !SessionButton.IsChecked;
+                // The toggle is set back to the real state after the message box closes because
+                // this runs through the Dispatcher.
+                SessionButton.IsChecked = AppFacade.DebugState == EvdavexState.Running;
             }));
             return false;
         }
@@ -232,9 +230,15 @@ namespace Evdavex.Views
             if (!stop && !CanStartSession()) return;
             const string evdavexProxyPath = "evdavexProxy.exe";
             var fullPath = Path.Combine(AppDomain.CurrentDomain.SetupInformation.ApplicationBase, evdavexProxyPath);
-            // When the proxy executable is missing, the method returns silently and the button
-            // keeps its toggled state.
-            if (!File.Exists(fullPath)) return;
+            // When the proxy executable is missing, the user is told and the button shows the
+            // real state.
+            if (!File.Exists(fullPath))
+            {
+                Xceed.Wpf.Toolkit.MessageBox.Show("evdavexProxy is missing, it could not be downloaded.", "Evdavex",
+                  MessageBoxButton.OK, MessageBoxImage.Error);
+                SessionButton.IsChecked = AppFacade.DebugState == EvdavexState.Running;
+                return;
+            }
             var selectedProject = ViewModel.SelectedProject?.Value;
             string message;
             Icon icon;
