@@ -87,7 +87,7 @@ namespace Evdavex.ViewModel
             }
             else
             {
-              // ShowWindow(true) with state false starts a session once the projects have
+              // ShowWindow(true) with stop false starts a session once the projects have
               // reloaded.
               AppFacade.HomeWindow.ShowWindow(true);
               AppFacade.HomeWindow.Focus();
@@ -112,8 +112,7 @@ namespace Evdavex.ViewModel
             }
             else
             {
-              // ShowWindow(true, true) stops the session after the reload, because state is passed
-              // on as the stop flag.
+              // ShowWindow(true, true) stops the session after the reload.
               AppFacade.HomeWindow.ShowWindow(true, true);
               AppFacade.HomeWindow.Focus();
             }            

@@ -26,7 +26,7 @@ namespace Evdavex.Views
         /// a start or stop once projects are known.
         /// </summary>
         private bool _changeState;
-        private bool _state;
+        private bool _stop;
         private SelectListItem _itemSelected;
         private object _lastSelection;
         /// <summary>
@@ -129,7 +129,7 @@ namespace Evdavex.Views
                 // loaded, so that a project can be selected.
                 if (_changeState)
                 {
-                    ChangeEvdavexState(_state);
+                    ChangeEvdavexState(_stop);
                 }
             }));
         }
@@ -182,15 +182,15 @@ namespace Evdavex.Views
         {
             var currentButton = (ToggleButton)sender;
             // IsChecked has already flipped when Click fires, so unchecked means the user pressed
-            // Stop. The value is passed to ChangeEvdavexState as its stop flag.
-            var start = currentButton.IsChecked.HasValue && !currentButton.IsChecked.Value;
-            // With start false (the button now checked) a session is being started, and the checks
+            // Stop.
+            var stop = currentButton.IsChecked.HasValue && !currentButton.IsChecked.Value;
+            // With stop false (the button now checked) a session is being started, and the checks
             // run before anything else.
-            if (!start && !CanStartSession())
+            if (!stop && !CanStartSession())
             {
                 return;
             }
-            ChangeEvdavexState(start);
+            ChangeEvdavexState(stop);
             Hide();
         }
 
@@ -329,12 +329,12 @@ namespace Evdavex.Views
 
         /// <summary>
         /// When changeState is true, the session is started or stopped once the project reload
-        /// finishes; state is passed on as the stop flag.
+        /// finishes.
         /// </summary>
-        public void ShowWindow(bool changeState = false, bool state = false)
+        public void ShowWindow(bool changeState = false, bool stop = false)
         {
             _changeState = changeState;
-            _state = state;
+            _stop = stop;
             // Projects are reloaded each time the window is shown, so the list follows changes
             // made in the online service.
             LoadProjects();
