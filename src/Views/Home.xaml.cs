@@ -27,8 +27,6 @@ namespace Evdavex.Views
         /// </summary>
         private bool _changeState;
         private bool _stop;
-        private SelectListItem _itemSelected;
-        private object _lastSelection;
         /// <summary>
         /// Gets o sets the task tray controller.
         /// </summary>
@@ -245,7 +243,7 @@ namespace Evdavex.Views
             if (stop)
             {
                 icon = Properties.ResourcesMain.Logged;
-                message = $"{Properties.ResourcesLabels.SessionStopped}";
+                message = Properties.ResourcesLabels.SessionStopped;
                 Tray.StopBlink();
                 EvdavexProcess.Stop();
             }
